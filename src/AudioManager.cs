@@ -83,6 +83,10 @@ public class AudioManager : MonoBehaviour
 
 	public AudioClip m_magicHissAudioClip;
 
+	public AudioClip m_elevatorStartStopAudioClip;
+
+	public AudioClip m_hoverBoardLandedAudioClip;
+
 	private GameObject m_gamePlayBackGroundAudioGO;
 
 	private GameObject m_menuBackGroundAudioGO;
@@ -605,6 +609,22 @@ public class AudioManager : MonoBehaviour
 		if (SoundManager.IsSoundSFXEnabled())
 		{
 			this.PlaySFX2AudioClip1(this.m_magicHissAudioClip);
+		}
+	}
+
+	public void PlayElevatorStartStopAudioClip()
+	{
+		if (SoundManager.IsSoundSFXEnabled())
+		{
+			this.PlaySFX2AudioClip(this.m_elevatorStartStopAudioClip);
+		}
+	}
+
+	public void PlayHoverBoardLandedAudioClip()
+	{
+		if (SoundManager.IsSoundSFXEnabled())
+		{
+			this.PlaySFX2AudioClip(this.m_hoverBoardLandedAudioClip);
 		}
 	}
 

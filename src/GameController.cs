@@ -5,8 +5,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using TMPro;
-using UnityEngine.Purchasing;
-using UnityEngine.Advertisements;
 using UnityEngine.Events;
 using System.Linq;
 using Photon.Pun;
@@ -14,7 +12,6 @@ using GameAnalyticsSDK;
 
 using Firebase;
 using Firebase.Analytics;
-using Firebase.Messaging;
 using Firebase.RemoteConfig;
 
 
@@ -267,6 +264,7 @@ public class GameController : MonoBehaviour {
                     "Could not resolve all Firebase dependencies: {0}", dependencyStatus));
             }
         });
+        StartCoroutine("CheckForFirebaseEnabledEvent");
         
         // Swipe distance is normalised to screen height, so a swipe of the same fraction of the
         // screen moves the player the same amount on any device. On a 1920-pixel screen,

@@ -194,14 +194,12 @@ public class RemoteConfig : MonoBehaviour
         PlayerPrefs.SetInt("adnetwork_admob_int", (int)Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("adnetwork_admob_int").LongValue);
         PlayerPrefs.SetInt("adnetwork_mintegral_int", (int)Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("adnetwork_mintegral_int").LongValue);
         PlayerPrefs.SetInt("interstitial_ads_interval", (int)Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("interstitial_ads_interval").LongValue);
-        // The remote keys carry an "_android" infix that the PlayerPrefs keys do not have. These
-        // keys are missing from the defaults, so they can come back empty.
-        PlayerPrefs.SetString("promotion_news1_string", Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("promotion_news1_android_string").StringValue);
-        PlayerPrefs.SetString("promotion_news2_string", Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("promotion_news2_android_string").StringValue);
-        PlayerPrefs.SetString("promotion_news3_string", Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("promotion_news3_android_string").StringValue);
-        PlayerPrefs.SetString("promotion_news1_image_string", Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("promotion_news1_android_image_string").StringValue);
-        PlayerPrefs.SetString("promotion_news2_image_string", Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("promotion_news2_android_image_string").StringValue);
-        PlayerPrefs.SetString("promotion_news3_image_string", Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("promotion_news3_android_image_string").StringValue);
+        PlayerPrefs.SetString("promotion_news1_string", Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("promotion_news1_string").StringValue);
+        PlayerPrefs.SetString("promotion_news2_string", Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("promotion_news2_string").StringValue);
+        PlayerPrefs.SetString("promotion_news3_string", Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("promotion_news3_string").StringValue);
+        PlayerPrefs.SetString("promotion_news1_image_string", Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("promotion_news1_image_string").StringValue);
+        PlayerPrefs.SetString("promotion_news2_image_string", Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("promotion_news2_image_string").StringValue);
+        PlayerPrefs.SetString("promotion_news3_image_string", Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("promotion_news3_image_string").StringValue);
         PlayerPrefs.Save();
 
         PrintAllConfig();
