@@ -32,7 +32,9 @@ public static class GamePlayScene
         GameObject camera = Make("Main Camera", tag: "MainCamera");
         camera.transform.position = new Vector3(0, 4, -25);
         camera.AddComponent<Camera>();
-        camera.AddComponent<CameraFollow>().yDistance = 4;
+        CameraFollow follow = camera.AddComponent<CameraFollow>();
+        follow.yDistance = 4;
+        follow.speed = 5;
 
         AudioManager audio = Make("AudioManager").AddComponent<AudioManager>();
         foreach (FieldInfo field in typeof(AudioManager).GetFields())
