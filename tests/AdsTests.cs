@@ -82,8 +82,8 @@ public class AdsTests
         App.Start(folder);
         App.Until(() => PlayerPrefs.GetInt("interstitial_ads_interval") == 2);
         App.Run("tap dailyreward");
-        int[] counts = new int[3];
-        for (int game = 0; game < 3; game++)
+        int[] counts = new int[4];
+        for (int game = 0; game < 4; game++)
         {
             App.Run("tap play");
             CrashIntoTheOffer();
@@ -96,9 +96,10 @@ public class AdsTests
             counts[game] = GameSettings.adsCount;
             App.Run("tap menu", "frames 1");
         }
-        // The second game hits the interval; YouAppi has no interstitial, so the count steps back.
-        Assert.Equal(new[] { 1, 1, 1 }, counts);
-        Assert.Single(App.Output.ToString().Split('\n'), l => l.StartsWith("YouAppi: IsInterstitialAvailable"));
+        // The second game hits the interval; YouAppi has no interstitial, so the count steps back and,
+        // past the third game with its watched video, the fourth asks again.
+        Assert.Equal(new[] { 1, 1, 1, 1 }, counts);
+        Assert.Equal(2, App.Output.ToString().Split('\n').Count(l => l.StartsWith("YouAppi: IsInterstitialAvailable")));
     }
 
     [Fact]
