@@ -128,6 +128,9 @@ public class RunTests
         Assert.True(MusicPlaying);
         App.Run("tap settings", "sfx on", "tap settingsclose", "tap rate");
         Assert.Equal(AudioManager.Instance.m_button1AudioClip, AudioSource.lastOneShot);
+        AudioManager.Instance.StopHoverBoardFlyAudioClip();
+        App.Run("frames 4");
+        Assert.Equal(AudioManager.Instance.m_hoverBoardLandedAudioClip, AudioSource.lastOneShot);
     }
 
     [Fact]
