@@ -61,8 +61,7 @@ public static class Commands
             case "opponent" when arg == "join":
                 RoomServer.OpponentJoins("Opponent");
                 break;
-            case "opponent" when arg == "ends" && Game != null:
-                RoomServer.OpponentRpc(Game.multiplayerServicesGO.GetComponent<PhotonView>().ViewID, "OtherRacerEnded");
+            case "opponent" when arg == "ends" && Game != null && RoomServer.OpponentRpc(Game.multiplayerServicesGO.GetComponent<PhotonView>().ViewID, "OtherRacerEnded"):
                 break;
             case "show":
                 Show();

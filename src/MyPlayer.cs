@@ -42,6 +42,8 @@ public class MyPlayer : MonoBehaviour {
             break;
         case "Modak":
             other.gameObject.SetActive (false);
+            // Off its tile's list, so the pool may hand it to a new tile without the old one taking it back.
+            gameController.activeWorldTiles.ForEach (tile => tile.GetComponent<WorldTile> ().modaks.Remove (other.gameObject));
             gameController.SteppedOnDiamond ();
             break;
         case "ScorePoint":

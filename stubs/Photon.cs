@@ -163,8 +163,12 @@ namespace Photon.Pun
             if (PhotonNetwork.CurrentRoom != null) Answer(t => t.OnPlayerEnteredRoom(opponent));
         }
 
-        /// <summary>An RPC from the other racer's copy of the view with this ID.</summary>
-        public static void OpponentRpc(int viewID, string methodName) =>
+        /// <summary>An RPC from the other racer's copy of the view with this ID; false, and nothing sent, unless the other racer is in this player's room.</summary>
+        public static bool OpponentRpc(int viewID, string methodName)
+        {
+            if (PhotonNetwork.CurrentRoom == null || room.PlayerCount < 2) return false;
             Post(() => Engine.Live<PhotonView>().Where(v => v.ViewID == viewID).ToList().ForEach(v => Engine.SendAll(v.gameObject, methodName)));
+            return true;
+        }
     }
 }

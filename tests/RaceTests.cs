@@ -25,7 +25,7 @@ public class RaceTests
     public void TheRaceStartsWhenTheOpponentJoinsAndIsWonWhenItEnds()
     {
         StartNamed();
-        App.Run("tap dailyreward", "tap multiplayer", "frames 3", "opponent join", "frames 3");
+        App.Run("tap dailyreward", "opponent ends", "tap multiplayer", "frames 3", "opponent join", "frames 3");
         Assert.False(App.Game.searchingOpponentDialog.activeSelf);
         Assert.Equal(-2, App.Runner.position.x);
         Assert.Equal("Ann", App.Runner.GetComponent<MyPlayerExtra>().username.text);

@@ -97,6 +97,25 @@ public class RunTests
     }
 
     [Fact]
+    public void ACollectedDiamondIsNotPlacedOnANewTileWhileItsOwnTileIsActive()
+    {
+        App.Start();
+        App.Run("tap dailyreward", "tap play", "drag 0");
+        int diamonds = SSCloud.Instance.GetInt("Diamonds");
+        List<GameObject> Listed() => App.Game.activeWorldTiles.SelectMany(t => t.GetComponent<WorldTile>().modaks).ToList();
+        List<GameObject> collected = Listed();
+        foreach (GameObject diamond in collected)
+        {
+            diamond.transform.position = App.Runner.position + new Vector3(0, 0, 1.5f);
+            App.Run("frames 12");
+        }
+        Assert.Equal(diamonds + collected.Count, SSCloud.Instance.GetInt("Diamonds"));
+
+        App.Run("frames 600");
+        Assert.Equal(Listed().Count, Listed().Distinct().Count());
+    }
+
+    [Fact]
     public void RunningIntoAnObstacleEndsTheRun()
     {
         App.Start();
