@@ -3,7 +3,7 @@ using System;
 
 namespace GameAnalyticsSDK
 {
-    public enum GAProgressionStatus { Undefined, Start, Complete, Fail }
+    public enum GAProgressionStatus { Complete }
 
     public static class GameAnalytics
     {

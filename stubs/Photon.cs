@@ -13,7 +13,6 @@ namespace Photon.Realtime
 {
     public class Player
     {
-        public string NickName;
         public int ActorNumber;
     }
 
@@ -32,7 +31,7 @@ namespace Photon.Realtime
 
 namespace Photon.Pun
 {
-    public enum RpcTarget { All, Others }
+    public enum RpcTarget { Others }
 
     [AttributeUsage(AttributeTargets.Method)]
     public class PunRPC : Attribute { }
@@ -40,13 +39,11 @@ namespace Photon.Pun
     public class PhotonView : MonoBehaviour
     {
         public int ViewID;
-        public bool IsMine;
 
-        public void RPC(string methodName, RpcTarget target, params object[] parameters)
+        public void RPC(string methodName, RpcTarget target)
         {
             RoomServer.rpcsToOpponent.Add(methodName);
             Console.WriteLine("Photon: RPC " + methodName + " sent to the other racer");
-            if (target == RpcTarget.All) Engine.SendAll(gameObject, methodName, parameters);
         }
     }
 
@@ -100,7 +97,7 @@ namespace Photon.Pun
 
         static void Enter(Room room)
         {
-            LocalPlayer = new Player { NickName = NickName, ActorNumber = room.PlayerCount + 1 };
+            LocalPlayer = new Player { ActorNumber = room.PlayerCount + 1 };
             room.players.Add(LocalPlayer);
             RoomServer.Answer(t => t.OnJoinedRoom());
         }
@@ -116,7 +113,6 @@ namespace Photon.Pun
         {
             GameObject go = Object.Instantiate(RoomServer.prefabs[prefabName], position, rotation);
             PhotonView view = go.GetComponent<PhotonView>();
-            view.IsMine = true;
             view.ViewID = LocalPlayer.ActorNumber * 1000 + ++lastViewID;
             return go;
         }
@@ -157,7 +153,7 @@ namespace Photon.Pun
         {
             if (room == null) room = new Room { MaxPlayers = 2 };
             if (room.PlayerCount >= room.MaxPlayers) return;
-            var opponent = new Player { NickName = nickName, ActorNumber = room.PlayerCount + 1 };
+            var opponent = new Player { ActorNumber = room.PlayerCount + 1 };
             room.players.Add(opponent);
             Console.WriteLine("Photon: " + nickName + " joined the room");
             if (PhotonNetwork.CurrentRoom != null) Answer(t => t.OnPlayerEnteredRoom(opponent));

@@ -5,10 +5,7 @@ using System;
 
 namespace YouAPPiSDK.Api
 {
-    public class AdUnitEventArg : EventArgs
-    {
-        public string _adUnitId;
-    }
+    public class AdUnitEventArg : EventArgs { }
 
     public class ErrorEventArgs : EventArgs
     {
@@ -23,18 +20,17 @@ namespace YouAPPiSDK.Api
         public bool ageRestrictedUser;
 
         public void initialize(string accessToken, bool logEnabled) => Console.WriteLine("YouAppi: initialized");
-        public YARewardedVideoAd rewardedVideo(string adUnitId) => new YARewardedVideoAd { adUnitId = adUnitId };
+        public YARewardedVideoAd rewardedVideo(string adUnitId) => new YARewardedVideoAd();
     }
 
     public class YARewardedVideoAd
     {
-        internal string adUnitId;
         bool loaded;
 
         public event EventHandler<AdUnitEventArg> LoadSuccess, AdStarted, AdEnded, Rewarded, VideoStart, VideoEnd, CardShow, CardClose, AdClick;
         public event EventHandler<ErrorEventArgs> LoadFailure, ShowFailure;
 
-        AdUnitEventArg Arg => new AdUnitEventArg { _adUnitId = adUnitId };
+        AdUnitEventArg Arg => new AdUnitEventArg();
 
         public void load()
         {

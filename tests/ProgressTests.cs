@@ -135,7 +135,7 @@ public class ProgressTests
             PromotionNews banner = Object.FindObjectOfType<PromotionNews>();
             Assert.Equal(installed < 2, banner != null);
             if (banner == null) break;
-            Assert.Equal(installed == 0 ? "shivabicycleracing.jpg" : "shivabicycleblast.jpg", banner.image.sprite.name);
+            Assert.Equal(installed == 0 ? "shivabicycleracing.jpg" : "shivabicycleblast.jpg", banner.image.sprite.texture.name);
             App.Run("tap promo");
             Assert.Equal("https://play.google.com/store/apps/details?id=" + apps[installed], Application.lastOpenedURL);
         }

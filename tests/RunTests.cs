@@ -132,6 +132,30 @@ public class RunTests
     }
 
     [Fact]
+    public void PauseHoldsTheRunUntilContinueOrTheBackKeyAndMenuGoesBackToTheStartMenu()
+    {
+        App.Start();
+        App.Run("tap dailyreward", "tap play", "frames 30", "tap pause");
+        Assert.True(App.Game.pauseDialog.activeSelf);
+        Assert.Equal(0, Time.timeScale);
+        float z = App.Runner.position.z;
+        App.Run("frames 30");
+        Assert.Equal(z, App.Runner.position.z);
+
+        App.Run("tap continue", "frames 30");
+        Assert.True(App.Runner.position.z > z);
+        App.Run("tap pause", "key escape");
+        Assert.False(App.Game.pauseDialog.activeSelf);
+        Assert.False(App.Game.quitDialogGO.activeSelf);
+        Assert.Equal(1, Time.timeScale);
+
+        App.Run("tap pause", "tap menu", "frames 1");
+        Assert.Null(Object.FindObjectOfType<MyPlayer>());
+        Assert.True(App.Game.gameStartMenu.activeSelf);
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
     public void SoundTogglesStartAndStopTheMusicAndSfxSilencesTheEffects()
     {
         App.Start();

@@ -136,27 +136,19 @@ namespace UnityEngine
 
     public class Texture2D : Object
     {
-        public int width, height;
-        internal byte[] data;
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) { }
 
-        public bool LoadImage(byte[] data)
-        {
-            this.data = data;
-            return data.Length > 0;
-        }
+        public bool LoadImage(byte[] data) => data.Length > 0;
     }
 
     public struct Rect
     {
-        public float x, y, width, height;
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public Rect(float x, float y, float width, float height) { }
     }
 
     public class Sprite : Object
     {
         public Texture2D texture;
-        public Rect rect;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite { texture = texture, rect = rect, name = texture.name };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite { texture = texture };
     }
 }
