@@ -669,7 +669,12 @@ public class AudioManager : MonoBehaviour
 	{
 		float startTime = Time.time;
 		float t = 0f;
-		// Needs the third effects source to exist, meaning one of its play methods ran first.
+		// With no third effects source (none of its play methods ran since the scene loaded) there
+		// is nothing to fade, and the coroutine ends at once.
+		if (!this.m_sFXAudioGO3)
+		{
+			yield break;
+		}
 		AudioSource audioS = this.m_sFXAudioGO3.GetComponent<AudioSource>();
 		float startVolume = audioS.volume;
 		while (t < 1f)

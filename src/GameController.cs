@@ -1159,9 +1159,9 @@ public class GameController : MonoBehaviour {
 
     public void DecreaseSpeed () {
         speed -= 5;
-        // Slowing down never drops speed below 20.
-        if (speed < 20) {
-            speed = 20;
+        // Slowing down never drops speed below the start speed.
+        if (speed < startSpeed) {
+            speed = startSpeed;
         }
     }
 

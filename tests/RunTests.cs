@@ -177,16 +177,17 @@ public class RunTests
     }
 
     [Fact]
-    public void IncreaseAndDecreaseSpeedStepByFiveAndSlowingStopsAtTwenty()
+    public void IncreaseAndDecreaseSpeedStepByFiveAndSlowingStopsAtTheStartSpeed()
     {
         App.Start();
         GameController game = App.Game;
-        game.speed = 22;
+        game.speed = 10;
         game.IncreaseSpeed();
-        Assert.Equal(27, game.speed);
+        Assert.Equal(15, game.speed);
         game.DecreaseSpeed();
+        Assert.Equal(10, game.speed);
         game.DecreaseSpeed();
-        Assert.Equal(20, game.speed);
+        Assert.Equal(game.startSpeed, game.speed);
     }
 
     [Fact]
