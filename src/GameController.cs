@@ -44,9 +44,9 @@ public class GameController : MonoBehaviour {
     
     int nextSpringWorldTile = 2;
     int extraJumpHeight = 1;
-    int musicChoiced = -1;
+    int musicChosen = -1;
     public bool bSinglePlayer = true;
-    bool changeAnimationAnimation = true;
+    bool changeJumpAnimation = true;
     bool bGameStarted;
 
     bool bGameOver = false;
@@ -236,14 +236,14 @@ public class GameController : MonoBehaviour {
             timesHelpShown++;
             PlayerPrefs.SetInt("nTimesHelpShown", timesHelpShown);
             howToPlayHelp.SetActive(true);
-            Invoke("DiableHowToShowHelp", 5f);
+            Invoke("DisableHowToPlayHelp", 5f);
         }
         else {
             howToPlayHelp.SetActive(false);
         }
     }
 
-    void DiableHowToShowHelp () {
+    void DisableHowToPlayHelp () {
         howToPlayHelp.SetActive(false);
     }
 
@@ -275,7 +275,7 @@ public class GameController : MonoBehaviour {
         int timesHelpShown = PlayerPrefs.GetInt("nTimesHelpShown");
         // Single-player uses generated patterns. Multiplayer loads them, so both racers can get
         // the same layout.
-        tilePatterns.loadFromFile = bSinglePlayer ? false : true;
+        tilePatterns.loadFromFile = !bSinglePlayer;
 
         // Runs that still show the help use the starting pattern set passed as true.
         if (timesHelpShown < nMaxHelpShow) {
@@ -341,10 +341,7 @@ public class GameController : MonoBehaviour {
     {
         // This polls every frame until Firebase is ready. The NewUser event is then logged once
         // per install through the saved flag.
-        yield return new WaitUntil((() => {
-            bool val = true;
-            return GameSettings.firebaseAvailable == val;
-        }));
+        yield return new WaitUntil(() => GameSettings.firebaseAvailable);
 
         if (PlayerPrefs.GetInt ("NewUserEventLogged", 0) == 0) {
             FirebaseAnalytics.LogEvent("NewUser");
@@ -356,8 +353,8 @@ public class GameController : MonoBehaviour {
     void PlayBackgroundMusic() {
         // The track is picked at random once and then reused, so re-enabling sound or reviving
         // keeps the same music.
-        int nextMusicToPlay = (musicChoiced == -1) ? (UnityEngine.Random.Range (0, 3)) : musicChoiced;
-        musicChoiced = nextMusicToPlay;
+        int nextMusicToPlay = (musicChosen == -1) ? (UnityEngine.Random.Range (0, 3)) : musicChosen;
+        musicChosen = nextMusicToPlay;
         switch (nextMusicToPlay) {
         case 0:
             AudioManager.Instance.PlayGameBackGroundAudioClip ();
@@ -427,7 +424,6 @@ public class GameController : MonoBehaviour {
         pos.z += speed * Time.deltaTime;
 
         if (bJumping) {
-            float t = Time.time;
             // A jump always lasts 16 / speed seconds, so it shortens as the run speeds up. At
             // speed 8 it takes 2 s. Progress at or past 1 snaps the player to the last path point
             // and hands vertical tracking back to the camera.
@@ -495,7 +491,7 @@ public class GameController : MonoBehaviour {
 
         // The final score is stored locally for the game-over menu before analytics and
         // leaderboard posting.
-        PlayerPrefs.SetInt ("score", (int)score);
+        PlayerPrefs.SetInt ("score", score);
         GameAnalytics.NewProgressionEvent(GAProgressionStatus.Complete, "Score", score);
         if (GameSettings.firebaseAvailable) {
             FirebaseAnalytics.LogEvent("GameOver", "Score", score);
@@ -504,7 +500,7 @@ public class GameController : MonoBehaviour {
         scoreText.gameObject.SetActive(false);
         pauseButton.SetActive(false);
         if (bSinglePlayer) {
-            gameServices.PostToLeaderboad ("HighScoreID", (int)score);
+            gameServices.PostToLeaderboard ("HighScoreID", score);
             gameOverMenu.SetActive (true);
         }
         else {
@@ -536,7 +532,7 @@ public class GameController : MonoBehaviour {
         
         // Only the current achievement is checked. The first goal field that is not −1 decides
         // which counter is compared.
-        SSAchievement achievement = SSAchievements.Instance.getCurrentAchivement ();
+        SSAchievement achievement = SSAchievements.Instance.GetCurrentAchievement ();
         if (achievement != null) {
             bool achieved = false;
             if (achievement.games != -1) {
@@ -572,7 +568,7 @@ public class GameController : MonoBehaviour {
                 if (GameSettings.firebaseAvailable) {
                     FirebaseAnalytics.LogEvent("AchievementCompleted_" + achievement.globalid);
                 }
-                achievementDialog.gameObject.GetComponent<AchievementDialog>().EnableCheckMark(true);
+                achievementDialog.EnableCheckMark(true);
                 achievementDialog.BringFront (achievement.title);
                 achievement.RewardIt ();
                 diamondsDialog.SetActive(true);
@@ -731,7 +727,7 @@ public class GameController : MonoBehaviour {
         }
 
         // During the first 20 jumps, every fifth jump uses animation state 7 instead.
-        if (totaljumps < 20 && currentJumpIndex % 5 == 0 && changeAnimationAnimation == true) {
+        if (totaljumps < 20 && currentJumpIndex % 5 == 0 && changeJumpAnimation) {
             lastJumpState = 7;
         }
 
@@ -882,7 +878,7 @@ public class GameController : MonoBehaviour {
         
         while (wt.scorePoints.Count > 0) {
             GameObject ob = wt.scorePoints[0];
-            ob.gameObject.SetActive(false);
+            ob.SetActive(false);
             wt.scorePoints.RemoveAt(0);
         }
 
@@ -910,10 +906,8 @@ public class GameController : MonoBehaviour {
     }
 
     void AddAtLast (Transform worldTile) {
-        bool firstTile = true;
         Vector3 pos = new Vector3 (0, 0, startZ);
         if (activeWorldTiles.Count > 0) {
-            firstTile = false;
             // Each new tile goes 32 units past the last active one. The first goes at startZ, so a
             // fresh run lays tiles at z 4, 36, 68, 100 and 132.
             pos.z = activeWorldTiles [activeWorldTiles.Count - 1].position.z + zDistanceBetween;
@@ -938,7 +932,7 @@ public class GameController : MonoBehaviour {
             
             GameObject scorePoint = pooler.GetPooledObject("ScorePoint");
             scorePoint.transform.position = pos2;
-            scorePoint.gameObject.SetActive(true);
+            scorePoint.SetActive(true);
             worldTileScript.scorePoints.Add(scorePoint);
         }
 
@@ -947,9 +941,9 @@ public class GameController : MonoBehaviour {
             // obstacle, which puts it at the tile centre.
             if (UnityEngine.Random.Range (0, 100) < 60) {
                 GameObject go = pooler.GetPooledObject ("Modak");
-                Vector3 posDollar = ob.transform.position;
-                posDollar.z += zDistanceBetweenTiles;
-                go.transform.position = posDollar;
+                Vector3 posDiamond = ob.transform.position;
+                posDiamond.z += zDistanceBetweenTiles;
+                go.transform.position = posDiamond;
                 go.SetActive (true);
                 worldTileScript.modaks.Add (go);
             }
@@ -967,7 +961,7 @@ public class GameController : MonoBehaviour {
             
             GameObject scorePoint = pooler.GetPooledObject("ScorePoint");
             scorePoint.transform.position = pos2;
-            scorePoint.gameObject.SetActive(true);
+            scorePoint.SetActive(true);
             worldTileScript.scorePoints.Add(scorePoint);
         }
 
@@ -1020,7 +1014,7 @@ public class GameController : MonoBehaviour {
         SetSinglePlayer ();
         gameServices.nGames++;
 
-        SSAchievement achievement = SSAchievements.Instance.getCurrentAchivement ();
+        SSAchievement achievement = SSAchievements.Instance.GetCurrentAchievement ();
         if (achievement != null) {
             achievementDialog.BringFront (achievement.title);
         }
@@ -1081,7 +1075,7 @@ public class GameController : MonoBehaviour {
         float t = 0;
         for (; t <= res; t += detail) {
             float n = t / res;
-            float ot = (float)1 - n;
+            float ot = 1 - n;
             Vector3 point = Vector3.zero;
             point += p0 * ot * ot * ot;
             point += p1 * n * 3 * ot * ot;
@@ -1095,10 +1089,6 @@ public class GameController : MonoBehaviour {
     Vector3[] jumpPointsArray;
     
     public void SteppedOnSpring () {
-        Vector3 perp = playerTrans.position;
-        perp.y = 0;
-        Vector3 perp2 = playerRB.position;
-
         // The spring arc ends 10 scaled units ahead at the same height. Its two control points
         // lift it 5 and 6 units up, 5 and 8 units forward.
         Vector3 p0 = playerRB.position,

@@ -16,7 +16,7 @@ public class SSAchievements {
         new SSAchievement { globalid = "achievement_score_100", title = "Score 100 in a game", score = 100 },
     };
 
-    public SSAchievement getCurrentAchivement () {
+    public SSAchievement GetCurrentAchievement () {
         return achievements.Find (achievement => !achievement.IsCompleted ());
     }
 }

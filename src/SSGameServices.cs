@@ -25,7 +25,7 @@ public class SSGameServices : MonoBehaviour {
         Social.localUser.Authenticate (success => Debug.Log ("Game services sign-in: " + success));
     }
 
-    public void PostToLeaderboad (string leaderboardId, int score) {
+    public void PostToLeaderboard (string leaderboardId, int score) {
         Social.ReportScore (score, leaderboardId, success => Debug.Log ("Score " + score + " posted to " + leaderboardId + ": " + success));
     }
 

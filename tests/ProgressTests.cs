@@ -63,7 +63,7 @@ public class ProgressTests
     {
         App.Start();
         SSAchievements.Instance.achievements.Take(current).ToList().ForEach(a => a.SetCompleted());
-        SSAchievement achievement = SSAchievements.Instance.getCurrentAchivement();
+        SSAchievement achievement = SSAchievements.Instance.GetCurrentAchievement();
         // Score x5: each spring is worth 15, so two reach the score goal of 25.
         SSCloud.Instance.SetInt("LevelScoreMultiplier", 5);
         App.Run("tap dailyreward", "tap play");
@@ -89,9 +89,9 @@ public class ProgressTests
         string folder = App.Start();
         SSAchievements.Instance.achievements[0].SetCompleted();
         App.Start(folder);
-        Assert.Equal("achievement_springs_2", SSAchievements.Instance.getCurrentAchivement().globalid);
+        Assert.Equal("achievement_springs_2", SSAchievements.Instance.GetCurrentAchievement().globalid);
         SSAchievements.Instance.achievements.ForEach(a => a.SetCompleted());
-        Assert.Null(SSAchievements.Instance.getCurrentAchivement());
+        Assert.Null(SSAchievements.Instance.GetCurrentAchievement());
     }
 
     [Fact]
