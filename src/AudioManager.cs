@@ -103,10 +103,6 @@ public class AudioManager : MonoBehaviour
 
 	public static AudioManager Instance;
 
-	public AudioManager()
-	{
-	}
-
 	private void Awake()
 	{
 		// The first instance survives scene loads; any later copy in a new scene destroys itself
@@ -143,7 +139,7 @@ public class AudioManager : MonoBehaviour
 		}
 		// Falls back to Camera.main when no camera transform is cached, so a scene must have a
 		// main camera tagged.
-		this.m_sFXAudioGO.transform.position = ((!(this.mainCameraTrans == null)) ? this.mainCameraTrans.position : Camera.main.transform.position);
+		this.m_sFXAudioGO.transform.position = ((this.mainCameraTrans != null) ? this.mainCameraTrans.position : Camera.main.transform.position);
 		// This source plays one clip at a time; a new call cuts off the clip still playing.
 		this.m_sFXAudioGO.GetComponent<AudioSource>().clip = sfxAudio;
 		this.m_sFXAudioGO.GetComponent<AudioSource>().loop = false;
@@ -162,12 +158,12 @@ public class AudioManager : MonoBehaviour
 				this.m_sFXAudioGO2.AddComponent<AudioSource>();
 			}
 		}
-		this.m_sFXAudioGO2.transform.position = ((!(this.mainCameraTrans == null)) ? this.mainCameraTrans.position : Camera.main.transform.position);
+		this.m_sFXAudioGO2.transform.position = ((this.mainCameraTrans != null) ? this.mainCameraTrans.position : Camera.main.transform.position);
 		// PlayOneShot lets clips overlap on the same source instead of replacing each other.
 		this.m_sFXAudioGO2.GetComponent<AudioSource>().PlayOneShot(sfxAudio);
 	}
 
-	private void PlaySFX2AudioClip1(AudioClip sfxAudio)
+	private void PlaySFX3AudioClip(AudioClip sfxAudio)
 	{
 		if (this.m_sFXAudioGO3 == null)
 		{
@@ -178,14 +174,14 @@ public class AudioManager : MonoBehaviour
 				this.m_sFXAudioGO3.AddComponent<AudioSource>();
 			}
 		}
-		this.m_sFXAudioGO3.transform.position = ((!(this.mainCameraTrans == null)) ? this.mainCameraTrans.position : Camera.main.transform.position);
+		this.m_sFXAudioGO3.transform.position = ((this.mainCameraTrans != null) ? this.mainCameraTrans.position : Camera.main.transform.position);
 		this.m_sFXAudioGO3.GetComponent<AudioSource>().PlayOneShot(sfxAudio);
 		// The volume is set after the clip starts and stays set for later clips on this shared
 		// source, so the 0.8 of the happy-ending path holds until this path resets it to 1.
 		this.m_sFXAudioGO3.GetComponent<AudioSource>().volume = 1f;
 	}
 
-	private void PlaySFX2AudioClipHappyEnding(AudioClip sfxAudio)
+	private void PlaySFX3AudioClipHappyEnding(AudioClip sfxAudio)
 	{
 		if (this.m_sFXAudioGO3 == null)
 		{
@@ -196,7 +192,7 @@ public class AudioManager : MonoBehaviour
 				this.m_sFXAudioGO3.AddComponent<AudioSource>();
 			}
 		}
-		this.m_sFXAudioGO3.transform.position = ((!(this.mainCameraTrans == null)) ? this.mainCameraTrans.position : Camera.main.transform.position);
+		this.m_sFXAudioGO3.transform.position = ((this.mainCameraTrans != null) ? this.mainCameraTrans.position : Camera.main.transform.position);
 		this.m_sFXAudioGO3.GetComponent<AudioSource>().PlayOneShot(sfxAudio);
 		this.m_sFXAudioGO3.GetComponent<AudioSource>().volume = 0.8f;
 	}
@@ -208,9 +204,9 @@ public class AudioManager : MonoBehaviour
 		this.StopMenuBackGroundSound();
 		this.m_menuBackGroundAudioGO = new GameObject("MenuBGAudioSourceGO");
 		this.m_menuBackGroundAudioGO.AddComponent<AudioSource>();
-		this.m_menuBackGroundAudioGO.transform.position = ((!(this.mainCameraTrans == null)) ? this.mainCameraTrans.position : Camera.main.transform.position);
+		this.m_menuBackGroundAudioGO.transform.position = ((this.mainCameraTrans != null) ? this.mainCameraTrans.position : Camera.main.transform.position);
 		// Parenting to the camera keeps the music at the listener as the camera moves.
-		this.m_menuBackGroundAudioGO.transform.parent = ((!(this.mainCameraTrans == null)) ? this.mainCameraTrans : Camera.main.transform);
+		this.m_menuBackGroundAudioGO.transform.parent = ((this.mainCameraTrans != null) ? this.mainCameraTrans : Camera.main.transform);
 		this.m_menuBackGroundAudioGO.GetComponent<AudioSource>().clip = menubackgroundAudioClip;
 		this.m_menuBackGroundAudioGO.GetComponent<AudioSource>().loop = true;
 		this.m_menuBackGroundAudioGO.GetComponent<AudioSource>().Play();
@@ -232,14 +228,14 @@ public class AudioManager : MonoBehaviour
 		this.StopGamePlayBackGroundSound();
 		this.m_gamePlayBackGroundAudioGO = new GameObject("BGAudioSourceGO");
 		this.m_gamePlayBackGroundAudioGO.AddComponent<AudioSource>();
-		this.m_gamePlayBackGroundAudioGO.transform.parent = ((!(this.mainCameraTrans == null)) ? this.mainCameraTrans : Camera.main.transform);
+		this.m_gamePlayBackGroundAudioGO.transform.parent = ((this.mainCameraTrans != null) ? this.mainCameraTrans : Camera.main.transform);
 		this.m_gamePlayBackGroundAudioGO.transform.localPosition = Vector3.zero;
-		AudioSource component = this.m_gamePlayBackGroundAudioGO.GetComponent<AudioSource>();
-		component.clip = backgroundAudioClip;
-		component.loop = true;
-		component.Play();
+		AudioSource audioSource = this.m_gamePlayBackGroundAudioGO.GetComponent<AudioSource>();
+		audioSource.clip = backgroundAudioClip;
+		audioSource.loop = true;
+		audioSource.Play();
 		// Volume is set right after Play; the fade coroutines later start from this value.
-		component.volume = volume;
+		audioSource.volume = volume;
 	}
 
 	public void StopGamePlayBackGroundSound()
@@ -258,7 +254,7 @@ public class AudioManager : MonoBehaviour
 		// running.
 		this.StopStepAudioClip();
 		this.m_variableLengthAudioGO = new GameObject("StepsAudioSourceGO");
-		this.m_variableLengthAudioGO.transform.position = new Vector3(0f, 0f, 0f);
+		this.m_variableLengthAudioGO.transform.position = Vector3.zero;
 		this.m_variableLengthAudioGO.AddComponent<AudioSource>();
 		this.m_variableLengthAudioGO.GetComponent<AudioSource>().clip = variableLengthAudioClip;
 		this.m_variableLengthAudioGO.GetComponent<AudioSource>().loop = true;
@@ -374,7 +370,7 @@ public class AudioManager : MonoBehaviour
 	{
 		if (SoundManager.IsSoundSFXEnabled())
 		{
-			this.PlaySFX2AudioClip1(this.m_button2AudioClip);
+			this.PlaySFX3AudioClip(this.m_button2AudioClip);
 		}
 	}
 
@@ -400,7 +396,7 @@ public class AudioManager : MonoBehaviour
 		{
 			// Plays on a temporary source Unity creates and removes itself, independent of the
 			// pooled sources.
-			AudioSource.PlayClipAtPoint(this.m_applauseScreamAudioClip, (!(this.mainCameraTrans == null)) ? this.mainCameraTrans.position : Camera.main.transform.position);
+			AudioSource.PlayClipAtPoint(this.m_applauseScreamAudioClip, (this.mainCameraTrans != null) ? this.mainCameraTrans.position : Camera.main.transform.position);
 		}
 	}
 
@@ -456,7 +452,7 @@ public class AudioManager : MonoBehaviour
 	{
 		if (SoundManager.IsSoundSFXEnabled())
 		{
-			this.PlaySFX2AudioClip1(this.m_rocketZoomAudioClip);
+			this.PlaySFX3AudioClip(this.m_rocketZoomAudioClip);
 		}
 	}
 
@@ -472,7 +468,7 @@ public class AudioManager : MonoBehaviour
 	{
 		if (SoundManager.IsSoundSFXEnabled())
 		{
-			this.PlaySFX2AudioClip1(this.m_starAudioClip);
+			this.PlaySFX3AudioClip(this.m_starAudioClip);
 		}
 	}
 
@@ -480,7 +476,7 @@ public class AudioManager : MonoBehaviour
 	{
 		if (SoundManager.IsSoundSFXEnabled())
 		{
-			this.PlaySFX2AudioClip1(this.m_vanishingAudioClip);
+			this.PlaySFX3AudioClip(this.m_vanishingAudioClip);
 		}
 	}
 
@@ -488,7 +484,7 @@ public class AudioManager : MonoBehaviour
 	{
 		if (SoundManager.IsSoundSFXEnabled())
 		{
-			this.PlaySFX2AudioClip1(this.m_dialogAudioClip);
+			this.PlaySFX3AudioClip(this.m_dialogAudioClip);
 		}
 	}
 
@@ -496,7 +492,7 @@ public class AudioManager : MonoBehaviour
 	{
 		if (SoundManager.IsSoundSFXEnabled())
 		{
-			this.PlaySFX2AudioClip1(this.m_carCrashAudioClip);
+			this.PlaySFX3AudioClip(this.m_carCrashAudioClip);
 		}
 	}
 
@@ -504,7 +500,7 @@ public class AudioManager : MonoBehaviour
 	{
 		if (SoundManager.IsSoundSFXEnabled())
 		{
-			this.PlaySFX2AudioClip1(this.m_heyAudioClip);
+			this.PlaySFX3AudioClip(this.m_heyAudioClip);
 		}
 	}
 
@@ -536,7 +532,7 @@ public class AudioManager : MonoBehaviour
 	{
 		if (SoundManager.IsSoundSFXEnabled())
 		{
-			this.PlaySFX2AudioClip1(this.m_newCyclePartHooked);
+			this.PlaySFX3AudioClip(this.m_newCyclePartHooked);
 		}
 	}
 
@@ -544,7 +540,7 @@ public class AudioManager : MonoBehaviour
 	{
 		if (SoundManager.IsSoundSFXEnabled())
 		{
-			this.PlaySFX2AudioClip1(this.m_steppedAudioClip);
+			this.PlaySFX3AudioClip(this.m_steppedAudioClip);
 		}
 	}
 
@@ -552,7 +548,7 @@ public class AudioManager : MonoBehaviour
 	{
 		if (SoundManager.IsSoundSFXEnabled())
 		{
-			this.PlaySFX2AudioClip1(this.m_fellDownAudioClip);
+			this.PlaySFX3AudioClip(this.m_fellDownAudioClip);
 		}
 	}
 
@@ -584,7 +580,7 @@ public class AudioManager : MonoBehaviour
 	{
 		if (SoundManager.IsSoundSFXEnabled())
 		{
-			this.PlaySFX2AudioClip1(this.m_maleScreamShortAudioClip);
+			this.PlaySFX3AudioClip(this.m_maleScreamShortAudioClip);
 		}
 	}
 
@@ -592,7 +588,7 @@ public class AudioManager : MonoBehaviour
 	{
 		if (SoundManager.IsSoundSFXEnabled())
 		{
-			this.PlaySFX2AudioClip1(this.m_gameOverAudioClip);
+			this.PlaySFX3AudioClip(this.m_gameOverAudioClip);
 		}
 	}
 
@@ -600,7 +596,7 @@ public class AudioManager : MonoBehaviour
 	{
 		if (SoundManager.IsSoundSFXEnabled())
 		{
-			this.PlaySFX2AudioClip1(this.m_timerBellAudioClip);
+			this.PlaySFX3AudioClip(this.m_timerBellAudioClip);
 		}
 	}
 
@@ -608,7 +604,7 @@ public class AudioManager : MonoBehaviour
 	{
 		if (SoundManager.IsSoundSFXEnabled())
 		{
-			this.PlaySFX2AudioClip1(this.m_magicHissAudioClip);
+			this.PlaySFX3AudioClip(this.m_magicHissAudioClip);
 		}
 	}
 
@@ -643,7 +639,7 @@ public class AudioManager : MonoBehaviour
 		float startTime = Time.time;
 		float t = 0f;
 		// With no gameplay music playing the coroutine ends at once.
-		if ((bool)this.m_gamePlayBackGroundAudioGO)
+		if (this.m_gamePlayBackGroundAudioGO)
 		{
 			AudioSource audioS = this.m_gamePlayBackGroundAudioGO.GetComponent<AudioSource>();
 			float startVolume = audioS.volume;
