@@ -85,12 +85,12 @@ public class Obstacle : MonoBehaviour
         {
             // Translate moves in local space, so rightward here follows the obstacle's own axes.
             // At speed 3 and 60 fps it moves 0.05 per frame.
-            lTransform.Translate(Vector3.right * speed * (float)moveDirection * Time.deltaTime);
+            lTransform.Translate(Vector3.right * speed * moveDirection * Time.deltaTime);
             if (rotate && (rotateTrans != null))
             {
                 // The rotation direction follows moveDirection, so the spin reverses whenever the
                 // sweep bounces.
-                rotateTrans.rotation = rotateTrans.rotation * Quaternion.EulerAngles(eulerRotation * speed * Time.deltaTime * (float)moveDirection * (float)directionMultiplier);
+                rotateTrans.rotation = rotateTrans.rotation * Quaternion.EulerAngles(eulerRotation * speed * Time.deltaTime * moveDirection * directionMultiplier);
             }
             if (moveDirection == 1)
             {
