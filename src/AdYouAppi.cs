@@ -18,10 +18,6 @@ public class AdYouAppi
 
 	private YARewardedVideoAd youAppiRewardedVideoAd;
 
-	public AdYouAppi()
-	{
-	}
-
 	public void initialize(Ads del)
 	{
 		// Repeat calls are ignored, so the delegate and SDK instance are fixed by the first call.
@@ -43,30 +39,30 @@ public class AdYouAppi
 		// have run first or youAppi is null.
 		this.youAppiRewardedVideoAd = this.youAppi.rewardedVideo("shiva_jump_rewarded_ads");
 		UnityEngine.Debug.Log("InitializeYouAppi: 3");
-		this.youAppiRewardedVideoAd.LoadSuccess += delegate (object sender, AdUnitEventArg AdUnitEventArg)
+		this.youAppiRewardedVideoAd.LoadSuccess += delegate (object sender, AdUnitEventArg e)
 		{
 			UnityEngine.Debug.Log("## Rewarded video loaded successfully");
 			this.rewardedAdsAvailable = true;
 		};
-		this.youAppiRewardedVideoAd.LoadFailure += delegate (object sender, ErrorEventArgs AdUnitEventArg)
+		this.youAppiRewardedVideoAd.LoadFailure += delegate (object sender, ErrorEventArgs e)
 		{
-			UnityEngine.Debug.Log(string.Concat(new object[] { "## Failed loading rewarded video for reason: ", AdUnitEventArg._errorCode, " with error message: ", AdUnitEventArg._errorMessage }));
+			UnityEngine.Debug.Log(string.Concat(new object[] { "## Failed loading rewarded video for reason: ", e._errorCode, " with error message: ", e._errorMessage }));
 			// A failed load is not retried here; the Ads delegate moves on to the next network
 			// instead.
 			this.addelegate.DelayedInitializeNextAdNetwork();
 		};
-		this.youAppiRewardedVideoAd.AdStarted += delegate (object sender, AdUnitEventArg AdUnitEventArg)
+		this.youAppiRewardedVideoAd.AdStarted += delegate (object sender, AdUnitEventArg e)
 		{
 			UnityEngine.Debug.Log("## Started playing rewarded video");
 		};
-		this.youAppiRewardedVideoAd.AdEnded += delegate (object sender, AdUnitEventArg AdUnitEventArg)
+		this.youAppiRewardedVideoAd.AdEnded += delegate (object sender, AdUnitEventArg e)
 		{
 			UnityEngine.Debug.Log("## Finished playing rewarded video");
 			// Reloading when playback ends keeps the next video ready without another
 			// RequestRewarded call.
 			this.youAppiRewardedVideoAd.load();
 		};
-		this.youAppiRewardedVideoAd.Rewarded += delegate (object sender, AdUnitEventArg AdUnitEventArg)
+		this.youAppiRewardedVideoAd.Rewarded += delegate (object sender, AdUnitEventArg e)
 		{
 			UnityEngine.Debug.Log("## Reward event was called");
 			// Firebase is logged only when flagged available, while the other analytics call and
@@ -80,27 +76,27 @@ public class AdYouAppi
 			// handler rather than AdEnded.
 			EventManager.TriggerEvent("RewardedFromVideoAd");
 		};
-		this.youAppiRewardedVideoAd.VideoStart += delegate (object sender, AdUnitEventArg AdUnitEventArg)
+		this.youAppiRewardedVideoAd.VideoStart += delegate (object sender, AdUnitEventArg e)
 		{
 			UnityEngine.Debug.Log("## VideoStart playing rewarded video");
 		};
-		this.youAppiRewardedVideoAd.VideoEnd += delegate (object sender, AdUnitEventArg AdUnitEventArg)
+		this.youAppiRewardedVideoAd.VideoEnd += delegate (object sender, AdUnitEventArg e)
 		{
 			UnityEngine.Debug.Log("## VideoEnd playing rewarded video");
 		};
-		this.youAppiRewardedVideoAd.CardShow += delegate (object sender, AdUnitEventArg AdUnitEventArg)
+		this.youAppiRewardedVideoAd.CardShow += delegate (object sender, AdUnitEventArg e)
 		{
 			UnityEngine.Debug.Log("## CardShow rewarded video");
 		};
-		this.youAppiRewardedVideoAd.CardClose += delegate (object sender, AdUnitEventArg AdUnitEventArg)
+		this.youAppiRewardedVideoAd.CardClose += delegate (object sender, AdUnitEventArg e)
 		{
 			UnityEngine.Debug.Log("## CardClose rewarded video");
 		};
-		this.youAppiRewardedVideoAd.ShowFailure += delegate (object sender, ErrorEventArgs AdUnitEventArg)
+		this.youAppiRewardedVideoAd.ShowFailure += delegate (object sender, ErrorEventArgs e)
 		{
 			UnityEngine.Debug.Log("## ShowFailure rewarded video");
 		};
-		this.youAppiRewardedVideoAd.AdClick += delegate (object sender, AdUnitEventArg AdUnitEventArg)
+		this.youAppiRewardedVideoAd.AdClick += delegate (object sender, AdUnitEventArg e)
 		{
 			UnityEngine.Debug.Log("## AdClick rewarded video");
 		};

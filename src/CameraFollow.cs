@@ -22,10 +22,6 @@ public class CameraFollow : MonoBehaviour
 
 	public bool yPosControl = true;
 
-	public CameraFollow()
-	{
-	}
-
 	private void Start()
 	{
 		this.cameraTransform = base.GetComponent<Transform>();
@@ -38,25 +34,25 @@ public class CameraFollow : MonoBehaviour
 		{
 			return;
 		}
-		Vector3 vector = this.cameraTransform.position;
-		Vector3 position = this.targetTransform.position;
+		Vector3 newPosition = this.cameraTransform.position;
+		Vector3 targetPosition = this.targetTransform.position;
 		// This sets x equal to the target's x.
-		vector.x -= vector.x - position.x;
-		vector.z = position.z + this.zDistance;
+		newPosition.x -= newPosition.x - targetPosition.x;
+		newPosition.z = targetPosition.z + this.zDistance;
 		if (this.yPosControl)
 		{
-			vector.y = position.y + this.yDistance;
+			newPosition.y = targetPosition.y + this.yDistance;
 		}
-		if (vector.x > this.max)
+		if (newPosition.x > this.max)
 		{
-			vector.x = this.max;
+			newPosition.x = this.max;
 		}
-		else if (vector.x < this.min)
+		else if (newPosition.x < this.min)
 		{
-			vector.x = this.min;
+			newPosition.x = this.min;
 		}
 		// Blend factor is speed times frame time: at 0.1 and 60 fps the camera moves about 0.17
 		// percent of the gap per frame, so it follows slowly.
-		this.cameraTransform.position = Vector3.Lerp(this.cameraTransform.position, vector, this.speed * Time.deltaTime);
+		this.cameraTransform.position = Vector3.Lerp(this.cameraTransform.position, newPosition, this.speed * Time.deltaTime);
 	}
 }
