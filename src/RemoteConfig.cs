@@ -39,7 +39,7 @@ public class RemoteConfig : MonoBehaviour
     {
         // Fetches again each time the app regains focus, which keeps cached values current after
         // returning from the background.
-        if (hasFocus == true)
+        if (hasFocus)
         {
             CheckFirebaseAndFetch();
         }
@@ -118,7 +118,7 @@ public class RemoteConfig : MonoBehaviour
             if (dependencyStatus == Firebase.DependencyStatus.Available)
             {
                 Debug.Log("RemoteConfig:CheckFirebaseAndFetch 2");
-                var defaults = new System.Collections.Generic.Dictionary<string, object>();
+                var defaults = new Dictionary<string, object>();
                 Debug.Log("RemoteConfig:CheckFirebaseAndFetch 3");
                 defaults.Add("interstitial_ads_interval", 3);
                 defaults.Add("adnetwork_unity_interstitial_int", 1);
@@ -182,7 +182,7 @@ public class RemoteConfig : MonoBehaviour
     {
         // Only the first fetch is copied to PlayerPrefs, because this coroutine runs once per
         // instance; later focus fetches are activated but not copied here.
-        yield return new WaitUntil(() => fetched == true);
+        yield return new WaitUntil(() => fetched);
 
         PlayerPrefs.SetInt("adnetwork_unity_interstitial_int", (int)Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("adnetwork_unity_interstitial_int").LongValue);
         PlayerPrefs.SetInt("adnetwork_admob_interstitial_int", (int)Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("adnetwork_admob_interstitial_int").LongValue);

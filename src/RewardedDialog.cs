@@ -13,12 +13,12 @@ public class RewardedDialog : MonoBehaviour
     float fill = 1.0f;
     float speed = 0.2f;
 
-    private UnityAction adRewardedListner;
+    private UnityAction adRewardedListener;
     bool rewardNow = false;
 
     void Awake()
     {
-        adRewardedListner = new UnityAction(RewardedFromVideoAd);
+        adRewardedListener = new UnityAction(RewardedFromVideoAd);
     }
 
     // Start is called before the first frame update
@@ -31,14 +31,14 @@ public class RewardedDialog : MonoBehaviour
     {
         // The countdown restarts every time the dialog is shown.
         fill = 1.0f;
-        EventManager.StartListening("RewardedFromVideoAd", adRewardedListner);
+        EventManager.StartListening("RewardedFromVideoAd", adRewardedListener);
     }
 
     void OnDisable()
     {
         // The listener is removed on disable, so a reward arriving while the dialog is hidden does
         // nothing.
-        EventManager.StopListening("RewardedFromVideoAd", adRewardedListner);
+        EventManager.StopListening("RewardedFromVideoAd", adRewardedListener);
     }
 
     void RewardedFromVideoAd()
@@ -50,7 +50,7 @@ public class RewardedDialog : MonoBehaviour
     public System.Collections.IEnumerator WaitForRewardAds()
     {
         Debug.Log("WaitForRewardAds 1");
-        while (rewardNow == false)
+        while (!rewardNow)
         {
             yield return new WaitForSeconds(0.1f);
         }
